@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public partial class RunScript : MonoBehaviour {
+    public RunScript() {
+    }
+
+    public virtual void Awake() {
+        _motor = gameObject.GetComponent<CharacterMotor>();
+    }
+
+    public virtual void FixedUpdate() {
+        _running = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
+        
+        var getAxis = Input.GetAxis("Horizontal");
+        
+        // Axis values up to 0.02 either way count as no input, so slight stick drift never raises
+        // speed.
+        if (!(Mathf.Abs(getAxis) <= 0.02f)) {
+           // Grows by RunSpeed per second of input, with no cap or reset here.
+           _motor.movement.maxForwardSpeed = _motor.movement.maxForwardSpeed + Time.deltaTime * RunSpeed;
+        }
+    }
+
+    public virtual void Main() {
+    }
+}

@@ -3,6 +3,11 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class RunScript : MonoBehaviour {
+    public float RunSpeed;
+
+    private CharacterMotor _motor;
+    private bool _running;
+
     public RunScript() {
     }
 

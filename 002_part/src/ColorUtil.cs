@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public static class ColorUtil
+{
+    public static Color SetAlpha(Color color, float alpha)
+    {
+        color.a = alpha;
+        return color;
+    }
+}

@@ -49,6 +49,7 @@ public class AudioTrigger : MonoBehaviour
         if (_alreadyPlayed && RunOnce) return;
 
         _alreadyPlayed = true;
+        PlayerAudio.Instance.AdjustHeartEffect(HeartEffect);
         if (Controllers.Count > 0)
         {
             // The first listed controller that is missing permit, or any while cooling down,
@@ -89,7 +90,7 @@ public class AudioTrigger : MonoBehaviour
     private void OnCooldown()
     {
         if (IsOnCooldown) return;
-        Cooldown.Play();
+        Cooldown.Play(true);
         foreach (TriggerPermit controller in Controllers)
         {
             if (controller == null) continue;

@@ -29,7 +29,7 @@ public class BotControl : MonoSingleton<BotControl>
     public void Safety(bool state)
     {
         _eye.color = state ? Color.green : Color.red;
-        _alertFader.Play();
+        _alertFader.Play(true);
     }
 
     public void ShowAlert()

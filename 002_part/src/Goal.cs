@@ -34,14 +34,15 @@ public class Goal : MonoBehaviour
 			LevelManager.Instance.Win();
 
 			collisionLocation = other.transform.position + offsetLocation;
+			for (int i = 0; i < numFireworks; i++)
+				StartCoroutine(BurstFireworks(i * gapTimeSeconds));
 		}
 	}
 
 	private IEnumerator BurstFireworks(float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
-		// Uses a fixed radius of 5, not the range field.
-		Vector3 spawnLocation = collisionLocation + Random.insideUnitSphere * 5f; // get random location around player
+		Vector3 spawnLocation = collisionLocation + Random.insideUnitSphere * range; // get random location around player
 		emitter.transform.position = spawnLocation;
 		emitter.Emit();
 		fireworkSound.Play();

@@ -48,15 +48,14 @@ public class PatrolPlatform : MonoBehaviour
                 // goes to the second point.
                 if (_patrolPoints.Contains(StartPoint)) index = (_patrolPoints.IndexOf(StartPoint) + 1)%_patrolPoints.Count;
                 _goalLoc = _patrolPoints[index];
+                _pointIndex = index;
             }
             else
             {
                 _startLoc = _patrolPoints[0];
                 _goalLoc = _patrolPoints[1];
+                _pointIndex = 1;
             }
-            // Set to 1 even when the route starts elsewhere, so the third leg may not follow the
-            // point after the first goal.
-            _pointIndex = 1;
             StartCoroutine(Patrol());
         }
     }

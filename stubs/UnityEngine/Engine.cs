@@ -31,7 +31,7 @@ namespace UnityEngine
             invokes.Clear();
             Physics.contacts.Clear();
             Input.Reset();
-            Time.time = 0;
+            Time.time = Time.deltaTime = 0;
             Time.timeScale = 1;
             Time.frameCount = 0;
             Application.loadedLevel = 0;

@@ -145,7 +145,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 static class Program
@@ -47,11 +48,6 @@ static class Program
             }
         }
         return 0;
-    }
-
-    static bool Contains(this string[] words, string word)
-    {
-        return Array.IndexOf(words, word) >= 0;
     }
 
     static GameObject Make(string name, float x, float y, float z = 0, Transform parent = null)

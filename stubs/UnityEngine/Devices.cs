@@ -13,8 +13,11 @@ namespace UnityEngine
         {
             get
             {
-                foreach (var go in Engine.objects.ToArray())
-                    if (go.active && go.CompareTag("MainCamera") && go.GetComponent<Camera>()) return go.GetComponent<Camera>();
+                foreach (var go in Engine.objects)
+                {
+                    var camera = go.GetComponent<Camera>();
+                    if (go.active && go.CompareTag("MainCamera") && camera) return camera;
+                }
                 return null;
             }
         }

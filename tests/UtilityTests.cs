@@ -49,6 +49,7 @@ public class UtilityTests
         Assert.True(MouseState.Includes(MState.RDouble));
         Input.ReleaseMouseButton(1);
         Engine.Step(0.02f);
+        Assert.False(MouseState.Includes(MState.RDouble));
         Input.PressMouseButton(1);
         Engine.Step(0.02f);
         Assert.True(MouseState.Includes(MState.RDouble | MState.RTriple));
@@ -109,6 +110,20 @@ public class UtilityTests
         Assert.False(fade.IsRunning);
         Assert.Equal(1, broken);
         Assert.Equal(0.6f, fade.Value, 1);
+
+        // Stop and Play in one frame leave one run, at the same speed, that completes once.
+        fade.FadeTo(0);
+        Scene.Play(0.1f);
+        fade.Stop();
+        fade.Play();
+        Scene.Play(0.1f);
+        Assert.Equal(0.1f, fade.Value, 1);
+        Scene.Play(0.2f);
+        Assert.Equal(2, completed);
+        Assert.Equal(1, broken);
+
+        fade.FadeFromTo(1, 0, 100);
+        Assert.Equal(0f, fade.Value);
     }
 
     [Fact]
@@ -136,6 +151,12 @@ public class UtilityTests
         Scene.Play(0.6f);
         Assert.Equal(0f, inOut.Value);
         Assert.False(inOut.IsRunning);
+
+        var blinkInOut = new FadeUtility(owner, 2);
+        blinkInOut.BlinkInOut(0, 1);
+        Scene.Play(1.2f);
+        Assert.Equal(0f, blinkInOut.Value);
+        Assert.False(blinkInOut.IsRunning);
 
         int legs = 0;
         var counted = new FadeUtility(owner, 2) { CycleCount = 3 };

@@ -27,6 +27,7 @@ public class FadeUtility {
 	// Repeat and loop controls:
 	private int _cyclesRemaining;
 	private int _cycleCount;
+	private int _runCount;
 		
 	// Public variable switches:
 	public bool Loop;
@@ -398,8 +399,7 @@ public class FadeUtility {
 
 	//Stop the run coroutine without running any action methods:
 	public void StopQuiet() {
-		// The flag is cleared only when a run ends. If no run is active it stays set and silences
-		// the next run's ending callbacks.
+		// The flag is cleared when a run ends or a new one starts.
 		_stopQuiet = true;
 		_isRunning = false;
 	}
@@ -456,7 +456,7 @@ public class FadeUtility {
 			OnStop();
 		
 		// Returns false when no run was active. The loop exits at its next check, and the ending
-		// callbacks then still fire.
+		// callbacks then still fire, unless a new run has started by then.
 		return true;
 	}
 	
@@ -528,12 +528,14 @@ public class FadeUtility {
 			yield break;
 		
 		_isRunning = true;
+		_stopQuiet = false;
+		int run = ++_runCount;
 				
 		// Reseeded each run because in-out legs flip this switch.
 		_inOutSwitch = _inOut;
 		// If the delta is zero, but InOut is nonzero, it is initiated:	
 		// The loop: 
-		while (((Delta > 0) || _inOutSwitch || Loop || _repeatCycle) && _isRunning) {
+		while (((Delta > 0) || _inOutSwitch || Loop || _repeatCycle) && _isRunning && run == _runCount) {
 			
 			// We use a hard out if we're out of time. This is a black
 			// hole singularity and for almost every use of Fade, this is a 
@@ -567,6 +569,10 @@ public class FadeUtility {
 			
 			yield return null;
 		}
+		
+		// A run stopped and replaced by a new one in the same frame leaves the state to the new run.
+		if (run != _runCount)
+			yield break;
 		
 		_isRunning = false;
 		
@@ -613,6 +619,7 @@ public class FadeUtility {
 					// Reverse refreshes Delta back to 1/Speed, so the countdown restarts. With
 					// Loop, Value toggles between the two end values every 1/Speed seconds.
 					Reverse(false);
+					_inOutSwitch = false;
 				}
 				if (Loop || _repeatCycle)
 					OnCycle();
@@ -633,8 +640,8 @@ public class FadeUtility {
 			singleFade = Time.deltaTime * (Speed) * _dir;
 		
 		//Don't step past the delta:
-		if (singleFade > Delta )
-			singleFade = Delta;
+		if (Mathf.Abs(singleFade) > Delta )
+			singleFade = Delta * _dir;
 		
 		// Increment fade value:
 		_value = _value + singleFade;

@@ -23,17 +23,11 @@ public class InputManager : MonoSingleton<InputManager>
         _hFade = new FadeUtility(this, 2);
         _vFade = new FadeUtility(this, 2);
     }
-    /// <summary>
-    /// Wheel runs in FixedUpdate, so a wheel flag lasts until the next physics step rather than one
-    /// frame.
-    /// </summary>
-    void FixedUpdate() {
-       UpdateWheel();
-    }
     void Update() {
         // Clears last frame's clicks first so a click flag lasts one frame only.
         MouseState.ClearClicks();
         UpdateMouseButtons();
+        UpdateWheel();
         UpdateMultiClicks();
         UpdateMousePosition();
         UpdateAxes();
@@ -116,14 +110,14 @@ public class InputManager : MonoSingleton<InputManager>
             _lClicks++;
             Invoke("ClearLeftCount", DoubleClickDelay);
         }
-        // Double stays set on every later click until triple resets the count to 0, so the third
+        // Double is set on every later click until triple resets the count to 0, so the third
         // click reports both.
-        if (_rClicks > 1) MouseState.Add(MState.RDouble);
+        if (_rClicks > 1 && MouseState.Includes(MState.RClick)) MouseState.Add(MState.RDouble);
         if (_rClicks > 2) {
             MouseState.Add(MState.RTriple);
             _rClicks = 0;
         }
-        if (_lClicks > 1) MouseState.Add(MState.LDouble);
+        if (_lClicks > 1 && MouseState.Includes(MState.LClick)) MouseState.Add(MState.LDouble);
         if (_lClicks > 2) {
             MouseState.Add(MState.LTriple);
             _lClicks = 0;

@@ -22,8 +22,8 @@ public class AudioTrigger : MonoBehaviour
 
 
     private bool _laserSwitch;
-    private int _index;
-    private int _index2;
+    private int _audioIndex;
+    private int _nonPermitIndex;
     private bool _alreadyPlayed;
 
     public int HeartEffect;
@@ -61,10 +61,10 @@ public class AudioTrigger : MonoBehaviour
                 if (NonPermitAudio.Count < 1) return;
                 // Random.Range with int bounds excludes the max, so the jump is 0 to Count-2
                 // before the increment below.
-                if (Randomize) _index2 += Random.Range(0, NonPermitAudio.Count - 1);
+                if (Randomize) _nonPermitIndex += Random.Range(0, NonPermitAudio.Count - 1);
                 // Pre-increment then modulo keeps the index in range; with one clip it stays 0.
-                _index2 = ++_index2%NonPermitAudio.Count;
-                audio.PlayOneShot(NonPermitAudio[_index2]);
+                _nonPermitIndex = ++_nonPermitIndex%NonPermitAudio.Count;
+                audio.PlayOneShot(NonPermitAudio[_nonPermitIndex]);
                 if (InvertBotColor || ForceGreen) BotControl.SetSafe(true);
                 else BotControl.SetSafe(false);
                 OnCooldown();
@@ -75,12 +75,12 @@ public class AudioTrigger : MonoBehaviour
         if (Audio.Count < 1) return;
 
         // Same wrap scheme as the non-permit list, so the two lists advance independently.
-        if (Randomize) _index += Random.Range(0, Audio.Count - 1);
-        _index = ++_index%Audio.Count;
+        if (Randomize) _audioIndex += Random.Range(0, Audio.Count - 1);
+        _audioIndex = ++_audioIndex%Audio.Count;
         if (InvertBotColor || ForceRed) BotControl.SetSafe(false);
         else BotControl.SetSafe(true);
         OnCooldown();
-        audio.PlayOneShot(Audio[_index]);
+        audio.PlayOneShot(Audio[_audioIndex]);
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ public class Goal : MonoBehaviour
 	public AudioSource fireworkSound;
 	public AudioSource fanfareSound;
 
-	private bool displayButton_ = false;
+	private bool hasWon_ = false;
 	private Vector3 collisionLocation = Vector3.zero;
 
 	public Vector3 offsetLocation = Vector3.zero;
@@ -23,9 +23,9 @@ public class Goal : MonoBehaviour
 	/// </summary>
 	private void OnTriggerEnter(Collider other)
 	{
-		if (other.CompareTag("Player") && !displayButton_)
+		if (other.CompareTag("Player") && !hasWon_)
 		{
-			displayButton_ = true;
+			hasWon_ = true;
 			var mover = other.GetComponent<CharacterMotor>();
 			// Stops player control so the motor no longer takes input after winning.
 			mover.canControl = false;

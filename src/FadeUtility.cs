@@ -68,14 +68,14 @@ public class FadeUtility {
 		Refresh ();
 	}
 	
-	public FadeUtility (MonoBehaviour proxy, float start_value, float startGoal, float speed = 1) {
+	public FadeUtility (MonoBehaviour proxy, float startValue, float startGoal, float speed = 1) {
 		ParentMono = proxy;
 		Initialize ();
 		if (speed >= 0)
 			_speed = speed;
 		// Only Value and Goal are set. InitialValue and InitialGoal stay at 0 and 1 until Config
 		// runs, so Rewind returns there.
-		_value = start_value;
+		_value = startValue;
 		_goal = startGoal;
 		Refresh ();
 	}
@@ -252,8 +252,6 @@ public class FadeUtility {
 		this.WhilePaused = delegate() {};
 		this.WhilePlaying = delegate() {};
 		this.WhileRunning = delegate() {};
-		this.OnStep = delegate() {};
-		this.OnStart = delegate() {};
 		this.OnRewind = delegate() {};
 		this.OnReverse = delegate() {};
 		this.WhileFading = delegate() {};
@@ -385,8 +383,6 @@ public class FadeUtility {
 		WhilePaused = delegate() {};
 		WhilePlaying = delegate() {};
 		WhileRunning = delegate() {};
-		OnStep = delegate() {};
-		OnStart = delegate() {};
 		OnRewind = delegate() {};
 		OnReverse = delegate() {};
 		WhileFading = delegate() {};
@@ -680,10 +676,9 @@ public class FadeUtility {
 	
 	// ToString override:
 	public override string ToString () {
-		string str = string.Format (
-		"Fade Utility of {6} (Running: {0})\n\t\t\tValue: {1}, from {2}\n\t\t\tGoal: {3}\n\t\t\tSpeed: {4}\n\t\t\tDelta: {5}", new object[7] { IsRunning, Value, InitialValue, this.Goal
-		, Speed, Delta, ParentMono.ToString () });
-	return str;
+		return string.Format (
+		"Fade Utility of {6} (Running: {0})\n\t\t\tValue: {1}, from {2}\n\t\t\tGoal: {3}\n\t\t\tSpeed: {4}\n\t\t\tDelta: {5}",
+		IsRunning, Value, InitialValue, Goal, Speed, Delta, ParentMono.ToString ());
 	}
 	
 	public delegate void ActionMethod ();
@@ -692,6 +687,6 @@ public class FadeUtility {
 	/// Lets a FadeUtility be tested as if (fade). It is false only for null.
 	/// </summary>
 	public static implicit operator bool(FadeUtility util) {
-		return !(util == null);
+		return util != null;
 	}
 }

@@ -63,12 +63,10 @@ public static class GameState
     /// All requested flags must be set; with None it is always true.
     /// </summary>
     public static bool Includes(State stateParam) {
-        State match = Current & stateParam;
-        return match == stateParam;
+        return (Current & stateParam) == stateParam;
     }
     public static bool IncludesAny(State stateParam) {
-        State match = Current & stateParam;
-        return match != State.None;
+        return (Current & stateParam) != State.None;
     }
     public static void Clear() {
         Current = State.None;

@@ -50,14 +50,12 @@ public class InputManager : MonoSingleton<InputManager>
         // depth.
         if ( Mathf.Abs(goalHoriz) > .01f)
                 horiz = (int)Mathf.Sign(goalHoriz);
-        else horiz = 0;
         
             
         int vert = 0;
         float goalVert = Input.GetAxis("Vertical");
         if (Mathf.Abs(goalVert) > .01f)
             vert = (int)Mathf.Sign(goalVert);
-        else vert = 0;
 
         _hFade.FadeTo(horiz, -1f);
         _vFade.FadeTo(vert, -1f);

@@ -70,7 +70,6 @@ public class LaserScript : MonoBehaviour
         _laserProcess.Run();
 	}
 
-	// add raycast, store target
 	private void FixedUpdate () 
     {
 		_lineA.SetPosition(0, Source.position);

@@ -106,7 +106,7 @@ public class PatrolPlatform : MonoBehaviour
                 }
                 // Stepping back from 0 would give -1 here, but the flip at 0 keeps the index from
                 // going negative.
-                _pointIndex = (_pointIndex + 1 * dir) % _patrolPoints.Count;                
+                _pointIndex = (_pointIndex + dir) % _patrolPoints.Count;                
 
                 _startLoc = _goalLoc;
                 _goalLoc = _patrolPoints[_pointIndex];
